@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class HiScoreData
+{
+    public string Name = "Rowan";
+    public int Score = 500;
+}

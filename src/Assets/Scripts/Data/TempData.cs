@@ -1,0 +1,6 @@
+public class TempData
+{
+	public int FinalScore;
+	public int CurrentLevel = 1;
+
+}
