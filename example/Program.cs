@@ -24,7 +24,8 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine($"Error: {e}");
+                // A mistyped command gets its message; a script's error its whole trace, as Unity's console shows it.
+                Console.WriteLine($"Error: {(e is ArgumentException || e is FormatException || e is InvalidOperationException ? e.Message : e)}");
             }
         }
     }
@@ -78,7 +79,7 @@ public static class Commands
             case "show":
                 var roots = argument == null
                     ? Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null)
-                    : Named(argument).transform.Cast<Transform>();
+                    : new[] { Named(argument).transform };
                 foreach (var root in roots)
                 {
                     Show(root, 0);

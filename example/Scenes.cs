@@ -105,7 +105,8 @@ public static class Scenes
 
         foreach (var info in AchievementInfos)
         {
-            var icon = Button(info, icons.transform, achievements.SelectAchievement).gameObject;
+            var icon = Make(info, icons.transform);
+            icon.AddComponent<Button>().onClick.AddListener(achievements.SelectAchievement);
             icon.AddComponent<Image>().sprite = new Sprite("Locked", 1, 1);
             icon.With<Achievement>(a => a.Info = info).Earned = new Sprite("Earned", 1, 1);
             Make("Selection", icon.transform).AddComponent<Image>().sprite = new Sprite("Selection", 1, 1);

@@ -142,7 +142,7 @@ public class MenuTests : EngineTest
 
         Run("click Score 4000 points");
         Assert.Equal("Score 4000 points", TextOf("Info"));
-        Assert.Equal(new[] { 4 }, Enumerable.Range(0, 12).Where(i => icons[i].transform.GetChild(0).gameObject.activeSelf));
+        Assert.Equal(new[] { 4 }, Enumerable.Range(0, 12).Where(i => icons[i].transform.Find("Selection").gameObject.activeSelf));
     }
 
     [Fact]
