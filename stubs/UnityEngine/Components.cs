@@ -43,8 +43,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material sharedMaterial = new Material();
-
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class SpriteRenderer : Renderer
@@ -52,7 +50,7 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
 
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {

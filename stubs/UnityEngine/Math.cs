@@ -47,8 +47,6 @@ namespace UnityEngine
 
         public static Vector3 zero => new Vector3(0, 0, 0);
 
-        public static Vector3 up => new Vector3(0, 1, 0);
-
         public static Vector3 down => new Vector3(0, -1, 0);
 
         public static Vector3 back => new Vector3(0, 0, -1);
@@ -66,8 +64,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 v, float d) => new Vector3(v.x * d, v.y * d, v.z * d);
 
         internal Numerics.Vector3 ToNumerics() => new Numerics.Vector3(x, y, z);
-
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Quaternion
@@ -128,8 +124,6 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1, 1, 1, 1);
-
-        public override string ToString() => $"RGBA({r:0.00}, {g:0.00}, {b:0.00}, {a:0.00})";
     }
 
     public struct Color32
