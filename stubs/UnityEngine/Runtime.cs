@@ -96,7 +96,7 @@ namespace UnityEngine
         /// <summary>The prefab registered under path, else the text file Resources/path.txt beside the program.</summary>
         public static Object Load(string path)
         {
-            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('\\', '/') + ".txt");
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
             return Host.FindPrefab(path) ?? (File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null);
         }
     }

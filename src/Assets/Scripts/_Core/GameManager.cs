@@ -343,7 +343,7 @@ public sealed class GameManager : MonoBehaviour
     {
         Level level = new Level();
         level.Number = levelNum;
-        string path = $"Levels\\Level{levelNum}";
+        string path = $"Levels/Level{levelNum}";
         TextAsset textAsset = Resources.Load(path) as TextAsset;
 
         using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(textAsset.text))))
@@ -444,7 +444,7 @@ public sealed class GameManager : MonoBehaviour
 
     private void LoadBackground(int backgroundNum)
     {
-        string backgroundPath = $"Backgrounds\\Background{backgroundNum}";
+        string backgroundPath = $"Backgrounds/Background{backgroundNum}";
         UnityEngine.Object backgroundPrefab = Resources.Load(backgroundPath);
         GameObject level = GameObject.Find("Level");
         Instantiate(backgroundPrefab, level.transform);
@@ -452,7 +452,7 @@ public sealed class GameManager : MonoBehaviour
 
     private BrickLoader LoadBrickSet(int brickSetNum)
     {
-        string brickSetPath = $"BrickSets\\BrickSet{brickSetNum}";
+        string brickSetPath = $"BrickSets/BrickSet{brickSetNum}";
         UnityEngine.Object brickSetPrefab = Resources.Load(brickSetPath);
         GameObject level = GameObject.Find("Level");
         GameObject brickSet = (GameObject)Instantiate(brickSetPrefab, level.transform);
