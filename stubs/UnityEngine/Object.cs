@@ -69,7 +69,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
-        public GameObject gameObject => this;
 
         public bool activeSelf => active;
 

@@ -178,7 +178,7 @@ public sealed class GameManager : MonoBehaviour
        else if (source.tag == "Ball")
         {
             BrickController.BrickStreak = 0;
-            source.gameObject.SetActive(true);
+            source.SetActive(true);
             source.GetComponent<BallController>().Initialize();
             PlayerPaddle.Initialize();
             PlayerPaddle.GrabbedBalls.Add(source);
@@ -240,7 +240,7 @@ public sealed class GameManager : MonoBehaviour
 
     public void WinGame()
     {
-        Debug.LogFormat($"Completed level {CurrentLevel}");
+        Debug.Log($"Completed level {CurrentLevel}");
 
         if (CurrentLevel > Singleton<DataManager>.Instance.Data.Player.HighestLevelBeat)
         {
@@ -255,7 +255,7 @@ public sealed class GameManager : MonoBehaviour
             float newDefaultSpeed = Balls[0].DefaultSpeed + 1f;
             ChangeBallDefaultSpeed(newDefaultSpeed);
             Overlay.DisplayInfoText("Ball speed increased!");
-            Debug.LogFormat($"Default ball speed increased to {newDefaultSpeed}");
+            Debug.Log($"Default ball speed increased to {newDefaultSpeed}");
         }
 
         ++NumLevelsCompleted;
@@ -498,9 +498,9 @@ public sealed class GameManager : MonoBehaviour
                 return;
         }
 
-        float brickWidth = 0.285f;
+        float brickHeight = 0.285f;
         float x = -5.5f + c;
-        float y = 2.6625f - r * brickWidth;
+        float y = 2.6625f - r * brickHeight;
 
         newBrick.transform.position = new Vector3(x, y, 0);
     }
