@@ -19,15 +19,13 @@ public class NewHiScoreMenu : MonoBehaviour {
 
     public void TextChanged(string text)
     {
-        Button button = DoneButton.GetComponent<Button>();
-
         if (text.Trim() != string.Empty)
         {
-            button.interactable = true;
+            DoneButton.interactable = true;
         }
         else
         {
-            button.interactable = false;
+            DoneButton.interactable = false;
         }
     }
 

@@ -41,15 +41,12 @@ public sealed class SoundManager : Singleton<SoundManager>
 
     private void Awake ()
     {
-        var newMusicSource = gameObject.AddComponent<AudioSource>();
-        newMusicSource.loop = true;
-        MusicSource = newMusicSource;
+        MusicSource = gameObject.AddComponent<AudioSource>();
+        MusicSource.loop = true;
 
-        var newSfxSource = gameObject.AddComponent<AudioSource>();
-        SFXSource = newSfxSource;
+        SFXSource = gameObject.AddComponent<AudioSource>();
 
-        var newRandomSfxSource = gameObject.AddComponent<AudioSource>();
-        RandomSFXSource = newRandomSfxSource;
+        RandomSFXSource = gameObject.AddComponent<AudioSource>();
     }   
 
     public void PlayMusic(AudioClip clip)
