@@ -69,7 +69,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
-
         public bool activeSelf => active;
 
         public bool activeInHierarchy => active && !prefab && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
